@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GUIMenu : GUILayer 
+{
+    protected override bool IsTopLayer()
+    {
+        return !PopupLayer.HasOpenedPopup();
+    }
+}
