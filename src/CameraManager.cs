@@ -34,7 +34,7 @@ public class CameraManager : MonoBehaviour {
 	// Update is called once per frame
 	private void FixedUpdate () {
 
-		if (CGame.gameManager.camMode == eCamMode.cam2 || CGame.gameManager.State == GameManager.eState.mainmenu) {
+		if (CGame.gameManager.camMode == GameManager.eCamMode.cam2 || CGame.gameManager.State == GameManager.eState.mainmenu) {
 			return;
 		}
 

@@ -48,7 +48,7 @@ public class CameraManager1 : MonoBehaviour {
 	// Update is called once per frame
 	private void FixedUpdate () {
 		
-		if (CGame.gameManager.camMode == eCamMode.cam1 || heli == null) {
+		if (CGame.gameManager.camMode == GameManager.eCamMode.cam1 || heli == null) {
 			return;
 		}
 		

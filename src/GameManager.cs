@@ -8,7 +8,7 @@ using System.Linq;
 public class GameManager : MonoBehaviour {
 	[HideInInspector]
 	public eCamMode camMode = eCamMode.cam2;
-	public enum eState : int { waitToStart, inprogress, failed, success };
+	public enum eState : int { waitToStart, inprogress, failed, success, mainmenu };
 	public enum eDeathType : int { none, crash, shotDown, hostages, collideWithTank, collideWithJeep, tree, water };
 
 	public eState State;
@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
 
 		if (mission.Mode == Mission.eMissionMode.Convoj) {
 			soldiers = GameObject.FindGameObjectsWithTag("Soldier");
-		} else if (mission.Mode == Mission.eMissionMode.Escort) {
+		} else if (mission.Mode == Mission.eMissionMode.Soldier) {
 			soldiers = GameObject.FindGameObjectsWithTag("Soldier");
 		} else if (mission.Mode == Mission.eMissionMode.Cargo) {
 			soldiers = GameObject.FindGameObjectsWithTag("Cargo");

@@ -53,7 +53,7 @@ public class HUD : GUIMenu
     {
         btn_pause.SetInputDelegate(OnBtn_Pause_Input);
 
-        bool save_people = CGame.gameManager.mission.Mode == Mission.eMissionMode.Uschovej || CGame.gameManager.mission.Mode == Mission.eMissionMode.Convoj;
+        bool save_people = CGame.gameManager.mission.Mode == Mission.eMissionMode.Soldier || CGame.gameManager.mission.Mode == Mission.eMissionMode.Convoj;
         ps_save_people.gameObject.SetActive(save_people);
         ps_save_box.gameObject.SetActive(!save_people);
 

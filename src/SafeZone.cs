@@ -19,10 +19,10 @@ public class SafeZone : MonoBehaviour {
 			// trigger.
 			if(!this.calledSave)
 			{
-				if(CGame.gameManager.mission.Mode == Mission.eMissionMode.CaptureHeli || CGame.gameManager.mission.Mode == Mission.eMissionMode.Convoj)
+				if(CGame.gameManager.mission.Mode == Mission.eMissionMode.Soldier || CGame.gameManager.mission.Mode == Mission.eMissionMode.Convoj)
 				{
 					// Unloading starts only near the ground, within 1.1 units of altitude, and
-					// only in CaptureHeli or Convoj missions.
+					// only in Soldier or Convoj missions.
 					if(helicopter.altitude <= 1.1f)
 					{
 						helicopter.soldierCollector.StartSave(this.transform);

@@ -171,10 +171,10 @@ public class SelectMissionGUI : GUIMenu
 		// palya kep cserelese
 		ps_mission_pic.renderer.material.mainTexture = (Texture2D)Resources.Load("mission_" + selectedMissionItemGUI._mission.Level + "_pic");
 		
-		// Normal and Convoj missions count rescued people; every other mode shows the box icon
+		// Soldier and Convoj missions count rescued people; every other mode shows the box icon
 		// instead.
 		bool people = false;
-		if(selectedMissionItemGUI._mission.Mode == Mission.eMissionMode.Normal ||
+		if(selectedMissionItemGUI._mission.Mode == Mission.eMissionMode.Soldier ||
 			selectedMissionItemGUI._mission.Mode == Mission.eMissionMode.Convoj)
 		{
 			people = true;

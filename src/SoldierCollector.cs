@@ -27,7 +27,7 @@ public class SoldierCollector : MonoBehaviour {
 	void Start () {
 		if(isFriendly)
 		{
-			if(CGame.gameManager.mission.Mode == Mission.eMissionMode.CaptureHeli || CGame.gameManager.mission.Mode == Mission.eMissionMode.Convoj)
+			if(CGame.gameManager.mission.Mode == Mission.eMissionMode.Soldier || CGame.gameManager.mission.Mode == Mission.eMissionMode.Convoj)
 			{
 				CGame.gameManager.hud.SetHeliMax(this.slots.Length);
 			}

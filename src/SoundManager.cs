@@ -192,9 +192,9 @@ public class SoundManager : MonoBehaviour {
 
             // The Explosion and Distance parameters are used without a null check, so the event
             // must define them; Reverb is optional.
-            eventInstance.getParameter("Explosion", ref pExpParam);
-            eventInstance.getParameter("Distance", ref pDistParam);
-            eventInstance.getParameter("Reverb", ref pReverbParam);
+            eventInstance.getParameter("Explosion", out pExpParam);
+            eventInstance.getParameter("Distance", out pDistParam);
+            eventInstance.getParameter("Reverb", out pReverbParam);
 
             pExpParam.setValue(pExplosion);
             float dist = Vector3.Distance(parent.position, Camera.main.transform.position);
@@ -217,7 +217,7 @@ public class SoundManager : MonoBehaviour {
         if (eventInstance != null)
         {
             FMOD.Studio.ParameterInstance pRadioParam = null;
-            eventInstance.getParameter("RadioEvent", ref pRadioParam);
+            eventInstance.getParameter("RadioEvent", out pRadioParam);
             pRadioParam.setValue(pParam);
             eventInstance.start();
             eventInstance.release();
@@ -259,7 +259,7 @@ public class SoundManager : MonoBehaviour {
         if (eventInstance != null)
         {
             FMOD.Studio.ParameterInstance pGUIParam = null;
-            eventInstance.getParameter("GUI_Event", ref pGUIParam);
+            eventInstance.getParameter("GUI_Event", out pGUIParam);
             pGUIParam.setValue(pParam);
             eventInstance.start();
             eventInstance.release();
