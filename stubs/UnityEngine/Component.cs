@@ -42,11 +42,6 @@ namespace UnityEngine
             return owner.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return owner.GetComponentInParent<T>();
-        }
-
         public bool CompareTag(string tag)
         {
             return owner.tag == tag;

@@ -94,14 +94,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t is not null; t = t.parent)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T found)
-                    return found;
-            return default;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
