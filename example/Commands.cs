@@ -83,7 +83,7 @@ public static class Commands
 			if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
 				output.WriteLine("usage: wait SECONDS");
 			else
-				Wait(seconds);
+				Host.Run(seconds);
 			break;
 		case "enter":
 		case "stay":
@@ -138,16 +138,6 @@ public static class Commands
 			return true;
 		}
 		return false;
-	}
-
-	/// <summary>
-	/// Frames of 1/60 s until the time has passed; stops early when the game asks to quit.
-	/// </summary>
-	private static void Wait(float seconds)
-	{
-		int frames = Mathf.RoundToInt(seconds * 60f);
-		for (int i = 0; i < frames && !Host.QuitRequested; i++)
-			Host.Frame();
 	}
 
 	/// <summary>

@@ -568,7 +568,7 @@ public static class Scenes
 					grounded.Add(body);
 					Host.SendCollision("OnCollisionEnter", go, ground);
 				}
-				if (body != null && v.y < 0f)
+				if (v.y < 0f)
 					body.velocity = new Vector3(v.x, 0f, v.z);
 			}
 			else if (p.y > 0f && grounded.Contains(body))

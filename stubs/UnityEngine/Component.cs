@@ -44,7 +44,7 @@ namespace UnityEngine
 
         public bool CompareTag(string tag)
         {
-            return owner.tag == tag;
+            return owner.CompareTag(tag);
         }
     }
 
@@ -192,11 +192,6 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo method = Host.FindMethod(GetType(), methodName, value == null ? 0 : 1)
@@ -224,11 +219,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public void CancelInvoke()
-        {
-            Host.invokes.RemoveAll(i => i.owner == this);
         }
     }
 }

@@ -85,11 +85,11 @@ namespace UnityEngine
                         Refresh(b);
         }
 
-        // host side: runs round(seconds * 60) frames
+        // host side: runs round(seconds * 60) frames, fewer once the game has asked to quit
         public static void Run(float seconds)
         {
             int frames = (int)Math.Round(seconds * 60.0);
-            for (int i = 0; i < frames; i++)
+            for (int i = 0; i < frames && !QuitRequested; i++)
                 Frame();
         }
 
@@ -130,7 +130,7 @@ namespace UnityEngine
             }
 
             fixedTimeOwed += Math.Min(Time.frameDelta, 1.0 / 3.0);
-            while (Time.fixedDeltaTime > 0f && fixedTimeOwed >= Time.fixedDeltaTime - 1e-9)
+            while (fixedTimeOwed >= Time.fixedDeltaTime - 1e-9)
             {
                 fixedTimeOwed -= Time.fixedDeltaTime;
                 inFixedStep = true;

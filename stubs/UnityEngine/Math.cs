@@ -39,7 +39,6 @@ namespace UnityEngine
         }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
-        public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
@@ -285,8 +284,6 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-
-        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
