@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Commands
 {
-	public const string Help = "commands: show | tap BUTTON [N] | back | hold left|right|both|none | wait SECONDS | enter|stay|exit OBJECT OTHER | hit OBJECT OTHER | pause | quit";
+	public const string Help = "commands: show | tap BUTTON [N] | back | hold left|right|both|none | wait SECONDS | enter|stay|exit OBJECT OTHER | hit OBJECT OTHER | seen|unseen OBJECT | network on|off | pause | quit";
 
 	/// <summary>
 	/// The device (a phone at 1024x768 with touch controls; this machine's cores and memory, no
@@ -103,6 +103,22 @@ public static class Commands
 			else
 				Host.SendTrigger(command == "enter" ? "OnTriggerEnter" : command == "stay" ? "OnTriggerStay" : "OnTriggerExit", target, other);
 			break;
+		case "seen":
+		case "unseen":
+			GameObject viewed = words.Length == 2 ? Find(words[1], output) : null;
+			if (words.Length != 2)
+				output.WriteLine("usage: " + command + " OBJECT");
+			else if (viewed != null && viewed.GetComponent<Renderer>() == null)
+				output.WriteLine("'" + words[1] + "' has no renderer for the camera to see");
+			else if (viewed != null)
+				Host.SendVisibility(viewed, command == "seen");
+			break;
+		case "network":
+			if (words.Length != 2 || (words[1] != "on" && words[1] != "off"))
+				output.WriteLine("usage: network on|off");
+			else
+				Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.NotReachable;
+			break;
 		case "pause":
 			Host.SendPause(true);
 			Host.SendPause(false);
@@ -141,7 +157,8 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The n-th (from 1) visible button of that name on the topmost screen that has one.
+	/// The n-th (from 1) visible button of that name on the topmost screen that has one, looking no
+	/// further down than the first screen with a black or block background behind it.
 	/// </summary>
 	private static void Tap(string name, string nth, TextWriter output)
 	{
@@ -165,8 +182,30 @@ public static class Commands
 				buttons[n - 1].Tap();
 				return;
 			}
+			if (HasBackground(screen))
+			{
+				output.WriteLine("no visible button '" + name + "'" + (nth != null ? " number " + n : string.Empty) + " on " + screen.GetType().Name + ", whose background covers the screens behind it");
+				return;
+			}
 		}
 		output.WriteLine("no visible button '" + name + "'" + (nth != null ? " number " + n : string.Empty));
+	}
+
+	/// <summary>
+	/// Whether the screen has put its black or block background behind itself
+	/// (GUILayer.BlackGUIBehind, BlockGUIBehind), which keeps touches from the screens below.
+	/// </summary>
+	private static bool HasBackground(GUILayer screen)
+	{
+		Transform t = screen.transform;
+		for (int i = 0; i < t.childCount; i++)
+		{
+			GameObject child = t.GetChild(i).gameObject;
+			if (child.activeSelf && ((screen.blackBGPrefab != null && NameIs(child, screen.blackBGPrefab.name))
+				|| (screen.blockBGPrefab != null && NameIs(child, screen.blockBGPrefab.name))))
+				return true;
+		}
+		return false;
 	}
 	#endregion
 
@@ -252,14 +291,43 @@ public static class Commands
 			output.WriteLine("mission " + gm.mission.Level + ": " + gm.State + ", helicopter at " + heli
 				+ ", health " + gm.health.ToString("0", CultureInfo.InvariantCulture) + "/" + gm.maxHealth.ToString("0", CultureInfo.InvariantCulture)
 				+ ", on board " + gm.onHeli + ", saved " + gm.saved
-				+ (gm.weapon != null ? ", weapon " + gm.weapon.Type : string.Empty));
+				+ (gm.weapon != null ? ", weapon " + gm.weapon.Type : string.Empty)
+				+ ", rounds in flight " + gm.ammos.Count + " (enemy shots " + gm.enemyAmmos.Count + ", enemy rockets " + gm.enemyRocketAmmos.Count + ")"
+				+ ", fog end " + Number(RenderSettings.fogEndDistance)
+				+ ", ambient (" + Number(RenderSettings.ambientLight.r) + ", " + Number(RenderSettings.ambientLight.g) + ", " + Number(RenderSettings.ambientLight.b) + ")");
+
+			List<string> unseen = new List<string>();
+			foreach (GameObject go in Host.SceneObjects())
+			{
+				DisableIfNotVisible hider = go.GetComponent<DisableIfNotVisible>();
+				if (hider != null && hider.objectToDisable != null && !hider.objectToDisable.enabled)
+					unseen.Add(go.name + " paused");
+				if (go.GetComponent<Vietcong>() != null && !go.activeSelf)
+					unseen.Add(go.name + " hidden");
+			}
+			if (unseen.Count > 0)
+				output.WriteLine("out of view: " + string.Join(", ", unseen));
 		}
 
+		List<FMOD.Studio.EventInstance> instances = FMOD_StudioSystem.instance.Instances;
 		List<string> sounds = new List<string>();
-		foreach (FMOD.Studio.EventInstance e in FMOD_StudioSystem.instance.Instances)
-			if (e.isPlaying && !e.isReleased && !sounds.Contains(e.path))
-				sounds.Add(e.path);
+		foreach (FMOD.Studio.EventInstance e in instances)
+		{
+			string sound = e.path + Parameters(e);
+			if (e.isPlaying && !e.isReleased && !sounds.Contains(sound))
+				sounds.Add(sound);
+		}
 		output.WriteLine("sounds: " + (sounds.Count > 0 ? string.Join(", ", sounds) : "none"));
+
+		// One-shots are released as they start, so they are listed once: those made since the last show.
+		if (instances != shownInstances)
+			shownCount = 0;
+		List<string> oneShots = instances.Skip(shownCount).Where(e => e.isPlaying && e.isReleased)
+			.GroupBy(e => e.path).Select(g => g.Key + " x" + g.Count()).ToList();
+		shownInstances = instances;
+		shownCount = instances.Count;
+		if (oneShots.Count > 0)
+			output.WriteLine("one-shots: " + string.Join(", ", oneShots));
 
 		if (Host.GuiLabels.Count > 0)
 			output.WriteLine("gui: " + string.Join(", ", Host.GuiLabels));
@@ -269,13 +337,34 @@ public static class Commands
 			phone.Add("ads shown " + PluginManager.ads.FullscreenAdsShown);
 		if (PluginManager.Instance.RateAsked > 0)
 			phone.Add("rate asked " + PluginManager.Instance.RateAsked);
-		foreach (var group in PluginManager.analytics.Events.GroupBy(e => e.Item1))
-			phone.Add("event " + group.Key + " x" + group.Count());
+		foreach (var group in PluginManager.iap.Asked.GroupBy(id => id))
+			phone.Add("store asked " + group.Key + " x" + group.Count() + " (unpaid)");
+		foreach (var group in PluginManager.analytics.Events.GroupBy(e => e.Item1 + "{" + string.Join(", ", e.Item2.Select(p => p.Key + "=" + p.Value)) + "}"))
+			phone.Add("event " + group.Key + (group.Count() > 1 ? " x" + group.Count() : string.Empty));
 		foreach (var pair in PluginManager.social.Achievements)
 			if (pair.Value > 0f)
 				phone.Add("achievement " + pair.Key + " " + pair.Value.ToString("0", CultureInfo.InvariantCulture) + "%");
 		if (phone.Count > 0)
 			output.WriteLine("phone: " + string.Join(", ", phone));
+	}
+
+	// The sound instances that the last show went through, and how many of them.
+	private static List<FMOD.Studio.EventInstance> shownInstances;
+	private static int shownCount;
+
+	/// <summary>
+	/// The parameters that the game set on a sound event, e.g. " (Attack=6)"; empty when none.
+	/// </summary>
+	private static string Parameters(FMOD.Studio.EventInstance e)
+	{
+		if (e.parameters.Count == 0)
+			return string.Empty;
+		return " (" + string.Join(", ", e.parameters.Select(p => p.Key + "=" + Number(p.Value.value))) + ")";
+	}
+
+	private static string Number(float value)
+	{
+		return value.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>

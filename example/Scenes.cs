@@ -113,6 +113,7 @@ public static class Scenes
 		MakeVehicle<JeepController>("Jeep", "Jeep", new Vector3(-40f, 0f, 0f), WeaponInfo.eType.Enemy_Shot, 4f, 2f);
 
 		Vietcong vc = Make("Vietcong", new Vector3(-20f, 0f, 0f)).AddComponent<Vietcong>();
+		vc.gameObject.AddComponent<Renderer>();
 		vc.gameObject.AddComponent<Animation>();
 		vc.animRun = new AnimationClip[] { Clip(vc.animation, "run") };
 		vc.torso = Child(vc.gameObject, "torso").AddComponent<Renderer>();

@@ -30,7 +30,8 @@ namespace FMOD.Studio
         public bool isReleased;
         public Vector3 position;
 
-        private Dictionary<string, ParameterInstance> parameters = new Dictionary<string, ParameterInstance>();
+        // host side: each parameter the game asked for, by name
+        public readonly Dictionary<string, ParameterInstance> parameters = new Dictionary<string, ParameterInstance>();
 
         public EventInstance(string path)
         {

@@ -67,9 +67,13 @@ public class IAPPlugin
         return new IAPProduct(id);
     }
 
+    // host side: each product asked for
+    public List<eIAP> Asked = new List<eIAP>();
+
     // The store always answers unpaid.
     public void PurchaseProduct(eIAP id)
     {
+        Asked.Add(id);
         if (OnPurchaseFailed != null)
             OnPurchaseFailed(id, "not paid");
     }

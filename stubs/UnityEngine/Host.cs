@@ -211,6 +211,12 @@ namespace UnityEngine
             SendTo(target, message, new Collision(other));
         }
 
+        // host side: OnBecameVisible or OnBecameInvisible to target's enabled behaviours, as the camera sends them
+        public static void SendVisibility(GameObject target, bool visible)
+        {
+            SendTo(target, visible ? "OnBecameVisible" : "OnBecameInvisible");
+        }
+
         // host side: OnApplicationPause to every live behaviour
         public static void SendPause(bool paused)
         {
@@ -219,11 +225,11 @@ namespace UnityEngine
                     Send(b, "OnApplicationPause", paused);
         }
 
-        private static void SendTo(GameObject target, string message, object arg)
+        private static void SendTo(GameObject target, string message, params object[] args)
         {
             foreach (Component c in target.components.ToArray())
                 if (c is MonoBehaviour b && b.live)
-                    Send(b, message, arg);
+                    Send(b, message, args);
         }
 
         // host side: destroys everything and puts time, input and the device back to their defaults
