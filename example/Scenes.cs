@@ -82,17 +82,18 @@ public static class Scenes
 		if (mission.AppLevel == CGame.eApplicationLevel.tutorial)
 		{
 			Make("Tutorial", Vector3.zero).AddComponent<Tutorial>();
+			// The tutorial is a soldier mission too (its entry's mode), with its rambo last.
 			for (int i = 0; i < mission.SaveParam; i++)
-				MakeSoldier("Soldier" + (i + 1), new Vector3(-58f - 1.5f * i, 0f, 0f));
+				MakeSoldier("Soldier" + (i + 1), new Vector3(-58f - 1.5f * i, 0f, 0f)).isRambo = i == mission.SaveParam - 1;
 			return;
 		}
 
 		switch (mission.Mode)
 		{
 		case Mission.eMissionMode.Soldier:
-			// Groups of four, 15 apart, from x = 30 outward.
+			// Groups of four, 15 apart, from x = 30 outward; the last soldier is the rambo.
 			for (int i = 0; i < mission.SaveParam; i++)
-				MakeSoldier("Soldier" + (i + 1), new Vector3(30f + 15f * (i / 4) + 1.5f * (i % 4), 0f, 0f));
+				MakeSoldier("Soldier" + (i + 1), new Vector3(30f + 15f * (i / 4) + 1.5f * (i % 4), 0f, 0f)).isRambo = i == mission.SaveParam - 1;
 			break;
 		case Mission.eMissionMode.Cargo:
 			for (int i = 0; i < mission.SaveParam; i++)
@@ -260,18 +261,22 @@ public static class Scenes
 		go.tag = "Player";
 		go.layer = PlayerLayer;
 		Rigidbody body = go.AddComponent<Rigidbody>();
-		body.drag = 3f;
+		body.drag = 2f;
 		body.angularDrag = 4f;
 		go.AddComponent<BoxCollider>();
 
 		Helicopter heli = go.AddComponent<Helicopter>();
 		heli.Type = type;
-		// Holding both sides climbs to a ceiling near y = 24; letting go sinks at under 3 units a
-		// second; one side tilts about 40 degrees and drifts that way.
-		heli.liftForce = 3.4f;
+		// Holding both sides climbs to a ceiling near y = 32. Letting go sinks at up to 3.6 units a
+		// second, so a fall from higher than about 1.7 units lands hard (26 health); a 0.1 s tap of
+		// both sides stops the sink, so a tap or two just before touchdown land unharmed. One side
+		// tilts and drifts that way: the Huey and the Chinook settle near 40 degrees, while the
+		// Cayuse's self-righting stays below its torque, so it keeps tilting and about 12 s of holding
+		// rolls it over; let go sooner and it rights itself.
+		heli.liftForce = 4.5f;
 		heli.torqueForce = 2f * info.Handling;
 		heli.maxRot = 45f;
-		heli.maxDeTorque = heli.torqueForce * 45f / 40f;
+		heli.maxDeTorque = heli.torqueForce * (type == HelicopterInfo.eType.Scout ? 0.8f : 45f / 40f);
 		heli.maxHealth = 100f * info.Health;
 		heli.groundLayer = 1 << GroundLayer;
 

@@ -15,13 +15,13 @@ public class FlightTests
 		Assert.True(gm.hud.btn_tap_left.gameObject.activeSelf);
 
 		Play.Do("wait 7");
-		Assert.InRange(heli.position.y, 20f, 26f);
+		Assert.InRange(heli.position.y, 28f, 33f);
 		Assert.True(gm.yForce < 0.3f);
 		Assert.Equal(0f, heli.position.x);
 
 		Play.Do("hold left", "wait 5.5");
 		Assert.True(heli.position.x < -5f);
-		Assert.InRange(Util.AngleDiffFromZero(heli.eulerAngles.z), 30f, 45f);
+		Assert.InRange(Util.AngleDiffFromZero(heli.eulerAngles.z), 50f, 70f);
 		Assert.False(gm.hud.btn_tap_left.gameObject.activeSelf);
 		Assert.False(gm.hud.btn_tap_right.gameObject.activeSelf);
 		Assert.Equal("0:15", gm.hud.lbl_time.Text);
@@ -30,11 +30,20 @@ public class FlightTests
 		Assert.True(gm.helicopter.rigidbody.velocity.x > 0f);
 		Assert.True(Util.AngleDiffFromZero(heli.eulerAngles.z) < 0f);
 
+		// Let go high up: it rights itself and lands hard, at over 3 a second.
 		Play.Do("hold none", "wait 12");
 		Assert.InRange(Util.AngleDiffFromZero(heli.eulerAngles.z), -2f, 2f);
 		Assert.Equal(0f, heli.position.y);
 		Assert.True(gm.helicopter.isLanded);
-		Assert.Equal(1f, gm.hud.pb_life.Value);
+		Assert.InRange(gm.hud.pb_life.Value, 0.7f, 0.8f);
+		Assert.Equal(GameManager.eState.inprogress, gm.State);
+
+		// The Cayuse rolls over on a long hold, and back past level on the other side: the second
+		// such roll reports scout_spinning.
+		Play.Do("hold both", "wait 10", "hold left", "wait 12");
+		Assert.True(Util.AngleDiffFromZero(heli.eulerAngles.z) > 90f);
+		Play.Do("hold right", "wait 14.5", "hold left", "wait 2.5", "hold both", "wait 3");
+		Assert.Equal(100f, PluginManager.social.Achievements[eAchievement.scout_spinning]);
 		Assert.Equal(GameManager.eState.inprogress, gm.State);
 	}
 

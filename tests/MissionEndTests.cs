@@ -130,11 +130,15 @@ public class MissionEndTests
 
 		Play.Do("hold both", "wait 5");
 		Assert.Equal("LANDING", Play.Screen<TutorialGUI>().lbl_title.Text);
-		Play.Do("hold none", "wait 7", "hold both", "wait 0.3", "hold none", "wait 6");
+		Play.Do("hold none", "wait 7", "hold both", "wait 0.3", "hold none", "wait 3.5");
+		Play.Do(Play.Touchdown);
 		Assert.Equal("TAKE OFF AGAIN", Play.Screen<TutorialGUI>().lbl_title.Text);
+		Assert.Equal(100f, CGame.gameManager.health);
 		Play.Do("hold both", "wait 1", "hold left", "wait 20");
 		Assert.Equal("BALANCE", Play.Screen<TutorialGUI>().lbl_title.Text);
-		Play.Do("hold right", "wait 1", "hold none", "wait 0.5", "wait 4", "hold left", "wait 3", "hold none", "wait 8");
+		Assert.InRange(Util.AngleDiffFromZero(CGame.gameManager.helicopter.transform.eulerAngles.z), 60f, 90f);
+		Play.Do("hold right", "wait 2", "hold none", "wait 0.5", "wait 6.8");
+		Play.Do(Play.Touchdown);
 		Assert.Equal("PICKUP", Play.Screen<TutorialGUI>().lbl_title.Text);
 		for (int i = 1; i <= 4; i++)
 			Play.Do("enter Helicopter/awakeSoldiers Soldier" + i);
@@ -143,7 +147,10 @@ public class MissionEndTests
 			Play.Do("enter Helicopter/soldierCollector Soldier" + i);
 		Play.Do("wait 0.5");
 		Assert.Equal("RESCUE", Play.Screen<TutorialGUI>().lbl_title.Text);
-		Play.Do("hold both", "wait 2", "hold right", "wait 19", "hold none", "wait 8", "stay SafeZone Helicopter", "wait 6");
+		Play.Do("hold both", "wait 1", "hold right", "wait 5", "hold none", "wait 1", "hold right", "wait 5", "hold none", "wait 4.65");
+		Play.Do(Play.Touchdown);
+		Assert.Equal(100f, CGame.gameManager.health);
+		Play.Do("stay SafeZone Helicopter", "wait 6");
 		Assert.Equal("TRAINING OVER", Play.Screen<TutorialSuccessGUI>().lbl_title.Text);
 		Assert.Equal(1, PlayerPrefs.GetInt("TUTORIAL_PLAYED"));
 

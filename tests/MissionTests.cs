@@ -28,8 +28,10 @@ public class MissionTests
 		Play.Do("wait 0.1", "stay SafeZone Helicopter", "wait 1.5");
 		Assert.Equal(2, gm.saved);
 		Assert.Equal(GameManager.eState.inprogress, gm.State);
+		Assert.False(PluginManager.social.Achievements.ContainsKey(eAchievement.rambo));
 		Play.Do("wait 3");
 		Assert.Equal("4/4", gm.hud.lbl_saved.Text);
+		Assert.Equal(100f, PluginManager.social.Achievements[eAchievement.rambo]);
 		Assert.Equal("0/4", gm.hud.lbl_heli.Text);
 		Assert.Equal(GameManager.eState.success, gm.State);
 		Play.Do("wait 1.2");

@@ -40,6 +40,12 @@ static class Play
 	}
 
 	/// <summary>
+	/// The landing that the tutorial teaches, for a helicopter sinking below y = 2: two taps of both
+	/// sides 0.6 s apart, then time to touch down unharmed.
+	/// </summary>
+	public static readonly string[] Touchdown = { "hold both", "wait 0.1", "hold none", "wait 0.6", "hold both", "wait 0.1", "hold none", "wait 2" };
+
+	/// <summary>
 	/// What the start's show command prints now.
 	/// </summary>
 	public static string Show()
