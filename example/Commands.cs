@@ -105,12 +105,17 @@ public static class Commands
 			break;
 		case "seen":
 		case "unseen":
-			GameObject viewed = words.Length == 2 ? Find(words[1], output) : null;
 			if (words.Length != 2)
+			{
 				output.WriteLine("usage: " + command + " OBJECT");
-			else if (viewed != null && viewed.GetComponent<Renderer>() == null)
+				break;
+			}
+			GameObject viewed = Find(words[1], output);
+			if (viewed == null)
+				break;
+			if (viewed.GetComponent<Renderer>() == null)
 				output.WriteLine("'" + words[1] + "' has no renderer for the camera to see");
-			else if (viewed != null)
+			else
 				Host.SendVisibility(viewed, command == "seen");
 			break;
 		case "network":
@@ -168,6 +173,7 @@ public static class Commands
 			output.WriteLine("usage: tap BUTTON [N]");
 			return;
 		}
+		string missing = "no visible button '" + name + "'" + (nth != null ? " number " + n : string.Empty);
 		foreach (GUILayer screen in Screens(true))
 		{
 			List<UIButton> buttons = new List<UIButton>();
@@ -184,11 +190,11 @@ public static class Commands
 			}
 			if (HasBackground(screen))
 			{
-				output.WriteLine("no visible button '" + name + "'" + (nth != null ? " number " + n : string.Empty) + " on " + screen.GetType().Name + ", whose background covers the screens behind it");
+				output.WriteLine(missing + " on " + screen.GetType().Name + ", whose background covers the screens behind it");
 				return;
 			}
 		}
-		output.WriteLine("no visible button '" + name + "'" + (nth != null ? " number " + n : string.Empty));
+		output.WriteLine(missing);
 	}
 
 	/// <summary>
@@ -311,10 +317,10 @@ public static class Commands
 
 		List<FMOD.Studio.EventInstance> instances = FMOD_StudioSystem.instance.Instances;
 		List<string> sounds = new List<string>();
-		foreach (FMOD.Studio.EventInstance e in instances)
+		foreach (FMOD.Studio.EventInstance e in instances.Where(e => e.isPlaying && !e.isReleased))
 		{
 			string sound = e.path + Parameters(e);
-			if (e.isPlaying && !e.isReleased && !sounds.Contains(sound))
+			if (!sounds.Contains(sound))
 				sounds.Add(sound);
 		}
 		output.WriteLine("sounds: " + (sounds.Count > 0 ? string.Join(", ", sounds) : "none"));
