@@ -182,7 +182,7 @@ public class Tutorial : MonoBehaviour
 		while (t < duration)
 		{
 			Time.timeScale = Mathf.Lerp(from, to, t / duration);
-			if (Time.timeScale <= to)
+			if (from > to ? Time.timeScale <= to : Time.timeScale >= to)
 			{
 				Time.timeScale = to;
 			}

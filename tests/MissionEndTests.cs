@@ -128,16 +128,18 @@ public class MissionEndTests
 		Play.Do("pause");
 		Assert.Null(Play.Screen<PauseGUI>());
 
-		Play.Do("hold both", "wait 5");
+		Play.Do("hold both", "wait 0.5");
+		Assert.InRange(Time.timeScale, 0.5f, 0.9f);
+		Play.Do("wait 4.5");
 		Assert.Equal("LANDING", Play.Screen<TutorialGUI>().lbl_title.Text);
-		Play.Do("hold none", "wait 7", "hold both", "wait 0.3", "hold none", "wait 3.5");
+		Play.Do("hold none", "wait 7", "hold both", "wait 0.3", "hold none", "wait 2.7");
 		Play.Do(Play.Touchdown);
 		Assert.Equal("TAKE OFF AGAIN", Play.Screen<TutorialGUI>().lbl_title.Text);
 		Assert.Equal(100f, CGame.gameManager.health);
 		Play.Do("hold both", "wait 1", "hold left", "wait 20");
 		Assert.Equal("BALANCE", Play.Screen<TutorialGUI>().lbl_title.Text);
 		Assert.InRange(Util.AngleDiffFromZero(CGame.gameManager.helicopter.transform.eulerAngles.z), 60f, 90f);
-		Play.Do("hold right", "wait 2", "hold none", "wait 0.5", "wait 6.8");
+		Play.Do("hold right", "wait 2", "hold none", "wait 0.5", "wait 7.1");
 		Play.Do(Play.Touchdown);
 		Assert.Equal("PICKUP", Play.Screen<TutorialGUI>().lbl_title.Text);
 		for (int i = 1; i <= 4; i++)
