@@ -32,7 +32,8 @@ public class Cage : MonoBehaviour {
 	private void Kill() {
 		// The guard stops a second Kill when several hits arrive before the object is disabled.
 		if (!isKilled) {
-			// Started on the collector's own coroutine, because this object is disabled below.
+			// The convoy's collector unloads without waiting, so this runs to its end before the
+			// objects are disabled below.
 			StartCoroutine(collector.EmptySlots(tr));
 			collector.gameObject.SetActive(false);
 			

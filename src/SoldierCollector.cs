@@ -113,6 +113,7 @@ public class SoldierCollector : MonoBehaviour {
 						yield return new WaitForSeconds(1);
 					}else{
 						soldier.SavedFromConvoy();
+						this.slots[i].isTaken = false;
 					}
 				}
 			}

@@ -141,6 +141,7 @@ public class MissionTests
 		GameObject hostage = GameObject.Find("Hostage1");
 		Assert.Null(hostage.transform.parent);
 		Assert.Equal("Soldier", hostage.tag);
+		Assert.All(cageScript.collector.slots, s => Assert.False(s.isTaken));
 
 		for (int i = 1; i <= 6; i++)
 			Play.Do("enter Helicopter/soldierCollector Hostage" + i);
