@@ -715,11 +715,13 @@ public class GameManager : MonoBehaviour {
 			audio_ambient.stop(STOP_MODE.ALLOWFADEOUT);
 			audio_ambient.release();
 			audio_ambient = null;
+			audio_ambient_thunder = null;
 		}
 		if (audio_warfare != null) {
 			audio_warfare.stop(STOP_MODE.ALLOWFADEOUT);
 			audio_warfare.release();
 			audio_warfare = null;
+			audio_warfare_distance = null;
 		}
 		if (audio_military_radio_bg != null) {
 			audio_military_radio_bg.stop(STOP_MODE.ALLOWFADEOUT);

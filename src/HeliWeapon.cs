@@ -154,7 +154,8 @@ public class HeliWeapon : MonoBehaviour
         
         if (Type == WeaponInfo.eType.Rocket)
         {
-            SoundManager.Instance.PlayOneShot(SoundManager.eSoundType.Rocket_Shoot, tr.position);
+            if (ammoBox.childCount > 0)
+                SoundManager.Instance.PlayOneShot(SoundManager.eSoundType.Rocket_Shoot, tr.position);
         }
         else 
         {
@@ -285,6 +286,8 @@ public class HeliWeapon : MonoBehaviour
             StopAudioShoot();
             audio_shoot.release();
             audio_shoot = null;
+            audio_shoot_distance = null;
+            audio_shoot_reverb = null;
         }
     }
 }

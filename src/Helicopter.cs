@@ -345,6 +345,7 @@ public class Helicopter : MonoBehaviour
 			this.rotorSound = null;
 			this.rotorSpeed = null;
 			this.rotorDistance = null;
+			this.rotorReverb = null;
 		}
 	}
 	
