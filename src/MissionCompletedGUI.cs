@@ -51,8 +51,8 @@ public class MissionCompletedGUI : GUIPopup
         lbl_time.SetText(_result.mission.AppLevel == CGame.eApplicationLevel.tutorial ? string.Empty : Util.TimeToStr(_result.ElapsedTime));
         lbl_besttime.SetText(_result.mission.AppLevel == CGame.eApplicationLevel.tutorial ? string.Empty : "BEST TIME: " + Util.TimeToStr(_result.BestTime));
         lbl_mission_time_1.SetText(_result.mission.Time1 == float.MaxValue ? string.Empty : Util.TimeToStr(_result.mission.Time1));
-        lbl_mission_time_2.SetText(_result.mission.Time1 == float.MaxValue ? string.Empty : Util.TimeToStr(_result.mission.Time2));
-        lbl_mission_time_3.SetText(_result.mission.Time1 == float.MaxValue ? string.Empty : Util.TimeToStr(_result.mission.Time3));
+        lbl_mission_time_2.SetText(_result.mission.Time2 == float.MaxValue ? string.Empty : Util.TimeToStr(_result.mission.Time2));
+        lbl_mission_time_3.SetText(_result.mission.Time3 == float.MaxValue ? string.Empty : Util.TimeToStr(_result.mission.Time3));
         lbl_mission_name.SetText((_result.mission.Level != 0 ? _result.mission.Level + ". " : string.Empty) + _result.mission.Name.ToUpper());
     }
 
